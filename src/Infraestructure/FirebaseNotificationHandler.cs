@@ -3,7 +3,6 @@ using TelbeLor.Domain.Models.FirebaseModels;
 using TelbeLor.Infraestructure.AppPOS;
 using Prism.Navigation;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
 
 namespace TelbeLor.Infraestructure
 {

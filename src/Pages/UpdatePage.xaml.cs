@@ -1,6 +1,5 @@
 using Plugin.Settings;
 using System;
-using TelbeLor.Constants;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -49,9 +48,7 @@ namespace TelbeLor.Pages
             // launches through Plugin.Settings.
             CrossSettings.Current.AddOrUpdateValue(ConstValues.USER_UPDATED_APP, true);
 
-                  // Calling the override directly does not pop the page. It only evaluates
-                  // IsOptional, and the result is discarded.
-                  OnBackButtonPressed();
+                  Navigation.PopAsync();
         }
 
         private async void Btn_goToDownload_Clicked(object sender, EventArgs e)

@@ -1,9 +1,7 @@
-using TelbeLor.DataObjects;
 using TelbeLor.DTO;
 using TelbeLor.Helpers;
 using TelbeLor.Interfaces;
 using TelbeLor.Models;
-using TelbeLor.Services.Interfaces;
 using Newtonsoft.Json;
 using Plugin.Settings.Abstractions;
 using Prism.Commands;

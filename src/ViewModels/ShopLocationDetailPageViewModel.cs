@@ -1,4 +1,3 @@
-using TelbeLor.DataObjects;
 using TelbeLor.Helpers.DTO;
 using Newtonsoft.Json;
 using Prism.Commands;

@@ -2,7 +2,6 @@ using TelbeLor.DTO;
 using TelbeLor.Helpers;
 using TelbeLor.Helpers.DTO;
 using TelbeLor.Interfaces;
-using TelbeLor.Services.Interfaces;
 using Plugin.Settings.Abstractions;
 using Prism.Ioc;
 using Prism.Navigation;

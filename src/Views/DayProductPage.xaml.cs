@@ -9,11 +9,11 @@ namespace TelbeLor.Views
     public partial class DayProductPage : ContentPage
     {
         /// <summary>
-        /// The constructor never calls InitializeComponent, so the XAML layout, bindings and view
-        /// model autowiring are not applied here.
+        /// Loading the XAML also attaches the view model through Prism's AutowireViewModel.
         /// </summary>
         public DayProductPage()
         {
+            InitializeComponent();
         }
     }
 }

@@ -1,4 +1,3 @@
-using TelbeLor.Domain.ServicesRequest;
 using System;
 using System.Collections.ObjectModel;
 using System.Net.Http;

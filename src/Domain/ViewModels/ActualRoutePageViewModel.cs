@@ -2,14 +2,13 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using TelbeLor.Constants;
 using TelbeLor.Domain.Models;
-using TelbeLor.Domain.Models.Auth;
 using TelbeLor.Domain.Models.Luggage;
 using TelbeLor.Domain.Services;
 using TelbeLor.Domain.ServicesResponse;
 using TelbeLor.Infraestructure.AppPOS;
 using TelbeLor.Infraestructure.ServiceHandler;
+using TelbeLor.ViewModels;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -80,9 +79,12 @@ namespace TelbeLor.Domain.ViewModels
             });
         }
 
-        public ObservableCollection<StopsResponse> ItemsCollection { get; set; }
-        public LargeTimePlanOption Point1 { get; set; }
-        public LargeTimePlanOption Point2 { get; set; }
+        private ObservableCollection<StopsResponse> _itemsCollection;
+        private LargeTimePlanOption _point1;
+        private LargeTimePlanOption _point2;
+        public ObservableCollection<StopsResponse> ItemsCollection { get => _itemsCollection; set => SetProperty(ref _itemsCollection, value); }
+        public LargeTimePlanOption Point1 { get => _point1; set => SetProperty(ref _point1, value); }
+        public LargeTimePlanOption Point2 { get => _point2; set => SetProperty(ref _point2, value); }
 
 
         

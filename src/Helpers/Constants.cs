@@ -1,0 +1,7 @@
+namespace TelbeLor.Helpers
+{
+    public class Constants
+    {
+        public const string AppName = "TelbeVia";
+    }
+}

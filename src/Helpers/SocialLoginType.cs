@@ -1,0 +1,10 @@
+namespace TelbeLor.Helpers
+{
+    public enum SocialLoginType
+    {
+        NONE,
+        FACEBOOK,
+        GOOGLE,
+        APPLE
+    }
+}

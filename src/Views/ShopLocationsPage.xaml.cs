@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelbeLor.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ShopLocationsPage : ContentPage
+    {
+        public ShopLocationsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
