@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Phone;
+using Server;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TelbeLor.Tests
+{
+    /// <summary>
+    /// A fresh API stand-in on a free loopback port and a fresh data folder for the phone; the
+    /// phone is started as a person would start it, and Do types one command.
+    /// </summary>
+    public sealed class Session : IDisposable
+    {
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "telbelor-" + Guid.NewGuid().ToString("N"));
+        public string DataFile { get; }
+        public WebApplication Server { get; private set; }
+        public PhoneHost Phone { get; private set; }
+        public string Screen { get; private set; }
+
+        public Session()
+        {
+            Directory.CreateDirectory(Folder);
+            DataFile = Path.Combine(Folder, "data.json");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "data.json"), DataFile);
+            StartServer();
+        }
+
+        public string Api => Server.Urls.First() + "/api/";
+
+        /// <summary>Starts the API stand-in; after a restart it knows no session, as the real one.</summary>
+        public void StartServer()
+        {
+            Server?.StopAsync().Wait();
+            Server = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--state", Path.Combine(Folder, "state.json"), "--data", DataFile });
+            Server.StartAsync().Wait();
+        }
+
+        public string StartPhone()
+        {
+            Phone = new PhoneHost();
+            return Screen = Phone.Start(Api, Path.Combine(Folder, "phone"));
+        }
+
+        public string Do(params string[] commands)
+        {
+            foreach (var command in commands)
+                Screen = Phone.Execute(command);
+            return Screen;
+        }
+
+        public string LogIn(string email = "ana@example.pt", string password = "Segredo1")
+        {
+            StartPhone();
+            return Do("type Email = " + email, "type Password = " + password, "tap Entrar");
+        }
+
+        public void Dispose()
+        {
+            Server.StopAsync().Wait();
+        }
+    }
+}
