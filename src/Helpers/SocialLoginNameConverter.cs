@@ -5,11 +5,15 @@ using Xamarin.Forms;
 namespace TelbeLor.Helpers
 {
     /// <summary>
-    /// The name can be edited only when the registration comes from no social account.
+    /// Whether the name can be typed: Facebook and Google give the name, so it is kept as they
+    /// give it; an e-mail registration or Apple (whose account carries no name here) types it.
     /// </summary>
     public class SocialLoginNameConverter : IValueConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is SocialLoginType type && type == SocialLoginType.NONE;
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return !(value is SocialLoginType type) || type == SocialLoginType.NONE || type == SocialLoginType.APPLE;
+        }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }

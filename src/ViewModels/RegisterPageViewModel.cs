@@ -282,6 +282,7 @@ namespace TelbeLor.ViewModels
             // register command.
             IsGenderValid = true;
             IsLoading = false;
+            CanRegister = true;
             _navigationService = navigationService;
             _pageDialogService = pageDialogService;
             this.Title = "Registar";
