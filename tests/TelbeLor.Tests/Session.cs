@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using Phone;
 using Server;
@@ -22,8 +25,11 @@ namespace TelbeLor.Tests
         public PhoneHost Phone { get; private set; }
         public string Screen { get; private set; }
 
+        static readonly CodeLog Codes = new CodeLog(Console.Out);
+
         public Session()
         {
+            Console.SetOut(Codes);
             Directory.CreateDirectory(Folder);
             DataFile = Path.Combine(Folder, "data.json");
             File.Copy(Path.Combine(AppContext.BaseDirectory, "data.json"), DataFile);
@@ -59,9 +65,43 @@ namespace TelbeLor.Tests
             return Do("type Email = " + email, "type Password = " + password, "tap Entrar");
         }
 
+        /// <summary>The last code that the API stand-in printed for this phone number or e-mail.</summary>
+        public static string CodeFor(string address) => Codes.Last(address);
+
         public void Dispose()
         {
             Server.StopAsync().Wait();
+        }
+    }
+}
+
+namespace TelbeLor.Tests
+{
+    /// <summary>Passes the process's output on and keeps the codes the API stand-in prints.</summary>
+    sealed class CodeLog : System.IO.TextWriter
+    {
+        readonly System.IO.TextWriter _inner;
+        readonly List<string> _lines = new List<string>();
+
+        public CodeLog(System.IO.TextWriter inner)
+        {
+            _inner = inner;
+        }
+
+        public override Encoding Encoding => _inner.Encoding;
+
+        public override void WriteLine(string value)
+        {
+            lock (_lines)
+                _lines.Add(value);
+            _inner.WriteLine(value);
+        }
+
+        public string Last(string address)
+        {
+            lock (_lines)
+                return _lines.Select(l => Regex.Match(l ?? "", "^(SMS|E-MAIL) " + Regex.Escape(address) + ": (\\d+)$"))
+                    .Where(m => m.Success).Select(m => m.Groups[2].Value).LastOrDefault();
         }
     }
 }
