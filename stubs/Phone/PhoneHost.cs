@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Prism.Ioc;
 using Prism.Navigation;
@@ -181,7 +182,7 @@ namespace Phone
                     {
                         var navigation = App.Container.Resolve<INavigationService>();
                         ((IPageAware)navigation).Page = page;
-                        navigation.NavigateAsync(rest);
+                        navigation.NavigateAsync(rest).ContinueWith(t => { lock (_errors) _errors.Add("ERROR " + t.Exception.GetBaseException()); }, TaskContinuationOptions.OnlyOnFaulted);
                         return null;
                     }
                 default:
