@@ -79,8 +79,6 @@ namespace Prism.Navigation
     {
         Task<bool> GoBackAsync();
 
-        Task<bool> GoBackAsync(NavigationParameters parameters);
-
         Task NavigateAsync(string name);
 
         Task NavigateAsync(string name, NavigationParameters parameters);
@@ -134,7 +132,10 @@ namespace Prism.Navigation
                         segmentParameters.Add(pair.Key, pair.Value);
                 if (!Pages.TryGetValue(key, out var pageType))
                     throw new ArgumentException($"No page registered for navigation as '{key}'.");
-                created.Add(new KeyValuePair<Page, NavigationParameters>((Page)_container.Resolve(pageType), segmentParameters));
+                var page = (Page)_container.Resolve(pageType);
+                if (page is NavigationPage navigation)
+                    HandleGoBack(navigation);
+                created.Add(new KeyValuePair<Page, NavigationParameters>(page, segmentParameters));
             }
 
             foreach (var pair in created)
@@ -177,19 +178,25 @@ namespace Prism.Navigation
                 Call<INavigatedAware>(pair.Key, a => a.OnNavigatedTo(pair.Value));
         }
 
-        public Task<bool> GoBackAsync() => GoBackAsync(null);
-
-        public async Task<bool> GoBackAsync(NavigationParameters parameters)
+        /// <summary>Pops the page; the navigation page tells the pages, as for the system's back button.</summary>
+        public async Task<bool> GoBackAsync()
         {
             var navigationPage = Page as NavigationPage ?? Page?.Parent as NavigationPage;
             if (navigationPage == null || navigationPage.Navigation.NavigationStack.Count < 2)
                 return false;
-            parameters = parameters ?? new NavigationParameters();
-            var popped = await navigationPage.PopAsync(false);
-            Call<INavigatedAware>(popped, a => a.OnNavigatedFrom(parameters));
-            Call<IDestructible>(popped, d => d.Destroy());
-            Call<INavigatedAware>(navigationPage.CurrentPage, a => a.OnNavigatedTo(parameters));
+            await navigationPage.PopAsync(false);
             return true;
+        }
+
+        /// <summary>A page popped (back button or GoBackAsync) is left and destroyed, and the revealed one told.</summary>
+        static void HandleGoBack(NavigationPage navigationPage)
+        {
+            navigationPage.Popped += (sender, e) =>
+            {
+                Call<INavigatedAware>(e.Page, a => a.OnNavigatedFrom(new NavigationParameters()));
+                Call<IDestructible>(e.Page, d => d.Destroy());
+                Call<INavigatedAware>(navigationPage.CurrentPage, a => a.OnNavigatedTo(new NavigationParameters()));
+            };
         }
 
         /// <summary>Builds the page tree of one path: a MasterDetailPage takes the next page as Detail,
