@@ -68,6 +68,9 @@ namespace TelbeLor.Tests
         /// <summary>The last code that the API stand-in printed for this phone number or e-mail.</summary>
         public static string CodeFor(string address) => Codes.Last(address);
 
+        /// <summary>Whether the process printed this line (the app's log and the stand-ins' output).</summary>
+        public static bool Printed(string line) => Codes.Has(line);
+
         public void Dispose()
         {
             Server.StopAsync().Wait();
@@ -95,6 +98,12 @@ namespace TelbeLor.Tests
             lock (_lines)
                 _lines.Add(value);
             _inner.WriteLine(value);
+        }
+
+        public bool Has(string line)
+        {
+            lock (_lines)
+                return _lines.Contains(line);
         }
 
         public string Last(string address)

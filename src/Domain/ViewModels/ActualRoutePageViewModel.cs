@@ -52,16 +52,18 @@ namespace TelbeLor.Domain.ViewModels
                     if(ItemsCollection[i].Name == "Recoleta")
                     {
                         // Inserts an arrow marker before the named stop. After the insert, index i
-                        // holds the marker, not the stop.
+                        // holds the marker and the stop moves to i + 1, which the loop steps over.
                         ItemsCollection = ItemsCollection.AddInPosition(new StopsResponse { StopPositionString = "←" }, i);
                         t.Result.Stop = ItemsCollection.ToList();
                         counter++;
+                        i++;
                     }
                     if (ItemsCollection[i].Name == "Panteón Congregación")
                     {
                         ItemsCollection = ItemsCollection.AddInPosition(new StopsResponse { StopPositionString = "↑" }, i);
                         t.Result.Stop = ItemsCollection.ToList();
                         counter++;
+                        i++;
                     }
 
                         // The loop stops once both markers are added. If either name is missing or
