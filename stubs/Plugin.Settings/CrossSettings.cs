@@ -14,8 +14,6 @@ namespace Plugin.Settings.Abstractions
         T GetValueOrDefault<T>(string key, T defaultValue);
 
         bool AddOrUpdateValue<T>(string key, T value);
-
-        void Remove(string key);
     }
 }
 
@@ -48,13 +46,6 @@ namespace Plugin.Settings
                 values[key] = value is DateTime date ? date.ToString("o", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
                 Write(values);
                 return true;
-            }
-
-            public void Remove(string key)
-            {
-                var values = Read();
-                values.Remove(key);
-                Write(values);
             }
 
             Dictionary<string, string> Read()

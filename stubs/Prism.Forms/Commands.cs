@@ -46,8 +46,6 @@ namespace Prism.Commands
 
         public override void Execute(object parameter) => _execute();
 
-        public void Execute() => _execute();
-
         public DelegateCommand ObservesProperty<TProperty>(Expression<Func<TProperty>> propertyExpression)
         {
             Observe(propertyExpression);

@@ -30,15 +30,10 @@ namespace Prism.Events
     {
     }
 
-    public class SubscriptionToken
-    {
-    }
-
     public class PubSubEvent<TPayload> : EventBase
     {
         class Subscription
         {
-            public SubscriptionToken Token;
             public WeakReference Target;
             public object StrongTarget;
             public MethodInfo Method;
@@ -46,22 +41,15 @@ namespace Prism.Events
 
         readonly List<Subscription> _subscriptions = new List<Subscription>();
 
-        public SubscriptionToken Subscribe(Action<TPayload> action)
+        public void Subscribe(Action<TPayload> action)
         {
-            var subscription = new Subscription { Token = new SubscriptionToken(), Method = action.Method };
+            var subscription = new Subscription { Method = action.Method };
             if (action.Target == null || action.Method.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)))
                 subscription.StrongTarget = action.Target;
             else
                 subscription.Target = new WeakReference(action.Target);
             lock (_subscriptions)
                 _subscriptions.Add(subscription);
-            return subscription.Token;
-        }
-
-        public void Unsubscribe(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-                _subscriptions.RemoveAll(s => s.Token == token);
         }
 
         public void Publish(TPayload payload)

@@ -30,13 +30,9 @@ namespace Prism.Navigation
 
         public object this[string key] => _values.TryGetValue(key, out var value) ? value : null;
 
-        public int Count => _values.Count;
-
         public void Add(string key, object value) => _values[key] = value;
 
         public bool ContainsKey(string key) => _values.ContainsKey(key);
-
-        public T GetValue<T>(string key) => _values.TryGetValue(key, out var value) ? (T)value : default(T);
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => _values.GetEnumerator();
 

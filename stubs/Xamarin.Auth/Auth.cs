@@ -162,8 +162,6 @@ namespace Xamarin.Auth
             _message = message;
         }
 
-        public int StatusCode => (int)_message.StatusCode;
-
         public Task<string> GetResponseTextAsync() => _message.Content.ReadAsStringAsync();
     }
 

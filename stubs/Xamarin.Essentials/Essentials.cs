@@ -60,14 +60,6 @@ namespace Xamarin.Essentials
             return Task.CompletedTask;
         }
 
-        public static bool Remove(string key)
-        {
-            var values = Read();
-            var removed = values.Remove(key);
-            Write(values);
-            return removed;
-        }
-
         public static void RemoveAll() => Write(new Dictionary<string, string>());
 
         static Dictionary<string, string> Read()

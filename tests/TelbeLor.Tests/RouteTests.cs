@@ -76,9 +76,9 @@ namespace TelbeLor.Tests
         }
 
         [Fact]
-        public void SampleTripsHaveTheirStops()
+        public async System.Threading.Tasks.Task SampleTripsHaveTheirStops()
         {
-            var trips = MockApiPOS.GetMockTrips().Result;
+            var trips = await MockApiPOS.GetMockTrips();
             Assert.Equal(3, Assert.Single(trips).Stops.Count);
             var stops = MockApiPOS.GetMockStops();
             Assert.Equal(4, stops.Count);
