@@ -48,7 +48,7 @@ namespace TelbeLor.Pages
             // launches through Plugin.Settings.
             CrossSettings.Current.AddOrUpdateValue(ConstValues.USER_UPDATED_APP, true);
 
-                  Navigation.PopAsync();
+            Navigation.PopAsync();
         }
 
         private async void Btn_goToDownload_Clicked(object sender, EventArgs e)

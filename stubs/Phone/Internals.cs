@@ -1,8 +1,7 @@
 // Phone stand-in: the Xamarin.Forms calls that a platform makes and an app cannot (enabling a
 // page, raising a gesture), reached as a platform assembly would.
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
+using System.Diagnostics.Metrics;
 using System.Reflection;
 using System.Threading;
 using Xamarin.Forms;
@@ -30,47 +29,25 @@ namespace Phone
     /// <summary>Counts the app's HTTP requests in flight, so the phone waits for their answers.</summary>
     static class HttpActivity
     {
-        static int _inFlight;
-        static bool _listening;
+        static long _inFlight;
+        static MeterListener _listener;
 
-        public static int InFlight => Volatile.Read(ref _inFlight);
+        public static long InFlight => Interlocked.Read(ref _inFlight);
 
         public static void Listen()
         {
-            if (_listening)
+            if (_listener != null)
                 return;
-            _listening = true;
-            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            _listener = new MeterListener
             {
-                if (listener.Name == "HttpHandlerDiagnosticListener")
-                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
-                    {
-                        if (e.Key == "System.Net.Http.HttpRequestOut.Start")
-                            Interlocked.Increment(ref _inFlight);
-                        else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
-                            Interlocked.Decrement(ref _inFlight);
-                    }), name => name.StartsWith("System.Net.Http.HttpRequestOut"));
-            }));
-        }
-
-        class Observer<T> : IObserver<T>
-        {
-            readonly Action<T> _next;
-
-            public Observer(Action<T> next)
-            {
-                _next = next;
-            }
-
-            public void OnCompleted()
-            {
-            }
-
-            public void OnError(Exception error)
-            {
-            }
-
-            public void OnNext(T value) => _next(value);
+                InstrumentPublished = (instrument, listener) =>
+                {
+                    if (instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests")
+                        listener.EnableMeasurementEvents(instrument);
+                }
+            };
+            _listener.SetMeasurementEventCallback<long>((instrument, change, tags, state) => Interlocked.Add(ref _inFlight, change));
+            _listener.Start();
         }
     }
 }

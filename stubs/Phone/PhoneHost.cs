@@ -41,8 +41,11 @@ namespace Phone
             Xamarin.Essentials.Platform.DataFolder = dataFolder;
             Plugin.Settings.CrossSettings.Folder = dataFolder;
             HttpActivity.Listen();
+            // A phone's system never leaves the app's timers and network callbacks waiting for a thread.
+            ThreadPool.GetMinThreads(out var workers, out var ports);
+            ThreadPool.SetMinThreads(Math.Max(workers, 16), Math.Max(ports, 16));
             _ui.Error += ex => { lock (_errors) _errors.Add("ERROR " + ex.GetBaseException()); };
-            Xamarin.Essentials.Platform.UriOpened += uri => { lock (_opened) _opened.Add("OPENED " + uri.OriginalString); };
+            Xamarin.Essentials.Platform.UriOpened += OnUriOpened;
             _ui.Invoke(() =>
             {
                 Device.PlatformServices = new PhonePlatformServices(_ui);
@@ -56,6 +59,21 @@ namespace Phone
                 App = new App();
             });
             return WaitAndRender();
+        }
+
+        void OnUriOpened(Uri uri)
+        {
+            lock (_opened)
+                _opened.Add("OPENED " + uri.OriginalString);
+        }
+
+        /// <summary>Turns the phone off, with the app's pending work.</summary>
+        public void Stop()
+        {
+            _ui.Stop();
+            Xamarin.Essentials.Platform.UriOpened -= OnUriOpened;
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
         }
 
         /// <summary>Carries out one typed command and returns what the phone then shows.</summary>

@@ -28,7 +28,11 @@ namespace Phone
         /// <summary>Milliseconds since the app's last work on this thread.</summary>
         public long IdleMilliseconds => Volatile.Read(ref _pending) > 0 ? 0 : _clock.ElapsedMilliseconds - Volatile.Read(ref _lastWork);
 
-        public override void Post(SendOrPostCallback d, object state) => Enqueue(d, state, true);
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            if (!_queue.IsAddingCompleted)
+                Enqueue(d, state, true);
+        }
 
         /// <summary>Posts work that is not the app's own (animation ticks), so it does not hold off quiet.</summary>
         public void PostQuiet(Action action) => Enqueue(_ => action(), null, false);
@@ -69,10 +73,15 @@ namespace Phone
 
         void Enqueue(SendOrPostCallback d, object state, bool counts)
         {
+            if (_queue.IsAddingCompleted)
+                throw new ObjectDisposedException("the phone has been turned off");
             if (counts)
                 Interlocked.Increment(ref _pending);
             _queue.Add((d, state, counts));
         }
+
+        /// <summary>Turns the thread off: work still posted by the app is dropped.</summary>
+        public void Stop() => _queue.CompleteAdding();
 
         void Run()
         {

@@ -48,6 +48,7 @@ namespace TelbeLor.Tests
 
         public string StartPhone()
         {
+            Phone?.Stop();
             Phone = new PhoneHost();
             return Screen = Phone.Start(Api, Path.Combine(Folder, "phone"));
         }
@@ -73,6 +74,7 @@ namespace TelbeLor.Tests
 
         public void Dispose()
         {
+            Phone?.Stop();
             Server.StopAsync().Wait();
         }
     }
