@@ -161,8 +161,15 @@ namespace Prism.Navigation
                 }
                 else
                 {
-                    foreach (var page in pages)
-                        await navigationPage.PushAsync(page is NavigationPage || page is MasterDetailPage ? Chain(pages.SkipWhile(p => p != page).ToList()) : page, false);
+                    for (var i = 0; i < pages.Count; i++)
+                    {
+                        if (pages[i] is NavigationPage || pages[i] is MasterDetailPage)
+                        {
+                            await navigationPage.PushAsync(Chain(pages.Skip(i).ToList()), false);
+                            break;
+                        }
+                        await navigationPage.PushAsync(pages[i], false);
+                    }
                 }
             }
 
