@@ -81,10 +81,9 @@ namespace TelbeLor.Domain.ViewModels
             });
         }
 
-        private ObservableCollection<StopsResponse> _itemsCollection;
         private LargeTimePlanOption _point1;
         private LargeTimePlanOption _point2;
-        public ObservableCollection<StopsResponse> ItemsCollection { get => _itemsCollection; set => SetProperty(ref _itemsCollection, value); }
+        public ObservableCollection<StopsResponse> ItemsCollection { get; set; }
         public LargeTimePlanOption Point1 { get => _point1; set => SetProperty(ref _point1, value); }
         public LargeTimePlanOption Point2 { get => _point2; set => SetProperty(ref _point2, value); }
 

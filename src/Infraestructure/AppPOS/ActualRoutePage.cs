@@ -1,3 +1,4 @@
+using System.Linq;
 using Prism.Ioc;
 using Prism.Navigation;
 using Prism.Unity;
@@ -27,7 +28,6 @@ namespace TelbeLor.Infraestructure.AppPOS
                 name.SetBinding(Label.TextProperty, "Name");
                 return new StackLayout { Orientation = StackOrientation.Horizontal, Children = { marker, name } };
             }));
-            stops.SetBinding(BindableLayout.ItemsSourceProperty, "ItemsCollection");
 
             var title = new Label();
             title.SetBinding(Label.TextProperty, "Title");
@@ -37,7 +37,18 @@ namespace TelbeLor.Infraestructure.AppPOS
             arrival.SetBinding(Label.TextProperty, "Point2.Text");
             Content = new StackLayout { Children = { title, stops, departure, arrival } };
 
-            BindingContext = new ActualRoutePageViewModel(navigationService, Settings.CurrentRouteId);
+            var viewModel = new ActualRoutePageViewModel(navigationService, Settings.CurrentRouteId);
+            // The route arrives off the main thread and its stops are still being marked until
+            // Point2 is set; the list is shown from the main thread once they are all there.
+            void ShowStops() => Device.BeginInvokeOnMainThread(() => BindableLayout.SetItemsSource(stops, viewModel.ItemsCollection.ToList()));
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(ActualRoutePageViewModel.Point2))
+                    ShowStops();
+            };
+            if (viewModel.Point2 != null)
+                ShowStops();
+            BindingContext = viewModel;
         }
     }
 }
