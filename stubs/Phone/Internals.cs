@@ -1,6 +1,5 @@
 // Phone stand-in: the Xamarin.Forms calls that a platform makes and an app cannot (enabling a
 // page, raising a gesture), reached as a platform assembly would.
-using System;
 using System.Diagnostics.Metrics;
 using System.Reflection;
 using System.Threading;

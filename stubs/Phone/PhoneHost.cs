@@ -3,16 +3,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Prism.Ioc;
 using Prism.Navigation;
-using Prism.Unity;
 using TelbeLor;
 using TelbeLor.Domain.Models.FirebaseModels;
 using TelbeLor.Infraestructure;

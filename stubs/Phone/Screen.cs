@@ -1,6 +1,5 @@
 // Phone stand-in: the screen as text. Walks the visible page's visual tree and describes each
 // visible element; the items of item views are made from their templates.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

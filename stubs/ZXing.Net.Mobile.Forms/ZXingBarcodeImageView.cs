@@ -1,6 +1,5 @@
 // Stand-in for ZXing.Net.Mobile.Forms: the view encodes its value with the served ZXing.Net in the
 // format and size set; Matrix holds the encoded code (a phone would draw it).
-using ZXing;
 using ZXing.Common;
 using Xamarin.Forms;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using TelbeLor.ViewModels;
-using Xamarin.Forms;
 using Xunit;
 
 namespace TelbeLor.Tests

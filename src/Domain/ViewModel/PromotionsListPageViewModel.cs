@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Unity;
 using TelbeLor.Helpers.DTO;

@@ -1,4 +1,3 @@
-using Prism.Ioc;
 using Prism.Navigation;
 using Prism.Unity;
 using Xamarin.Forms;

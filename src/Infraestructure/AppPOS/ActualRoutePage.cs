@@ -1,5 +1,4 @@
 using System.Linq;
-using Prism.Ioc;
 using Prism.Navigation;
 using Prism.Unity;
 using TelbeLor.Domain.ViewModels;
