@@ -424,8 +424,8 @@ namespace TelbeLor.ViewModels
         /// <summary>
         /// Steps run in this order: trim, local checks (e-mail sign-up only), request a text code,
         /// prompt for it, create the account by sign-up type, log in, then open the main page.
-        /// Every early exit clears IsLoading. CanRegister is set back to true only after a
-        /// server-side failure.
+        /// Every exit but the one to the main page clears IsLoading and sets CanRegister back to
+        /// true.
         /// </summary>
         async void Register()
         {
@@ -444,12 +444,14 @@ namespace TelbeLor.ViewModels
                     {
                         await _pageDialogService.DisplayAlertAsync(Constants.AppName, "Campos por preencher", "Ok");
                         IsLoading = false;
+                        CanRegister = true;
                         return;
                     }
                     if (Password != ConfirmPassword)
                     {
                         await _pageDialogService.DisplayAlertAsync(Constants.AppName, "Passwords não são iguais", "Ok");
                         IsLoading = false;
+                        CanRegister = true;
                         return;
                     }
                 }
@@ -467,6 +469,7 @@ namespace TelbeLor.ViewModels
                 {
                     await _pageDialogService.DisplayAlertAsync(Constants.AppName, "De momento não é possível continuar o processo de registo. Por favor tente mais tarde.", "Ok");
                     IsLoading = false;
+                    CanRegister = true;
                     return;
                 }
                 var result = await UserDialogs.Instance.PromptAsync("Por favor insira o código que foi enviado por mensagem para o número " + PhoneNumber + ".", Constants.AppName, null, null, "Código Recebido", InputType.Number, null);
@@ -475,6 +478,7 @@ namespace TelbeLor.ViewModels
                 if (!result.Ok)
                 {
                     IsLoading = false;
+                    CanRegister = true;
                     return;
                 }
                 MessagingHelper<string> msg = null;

@@ -24,6 +24,16 @@ namespace TelbeLor.Tests
             Assert.StartsWith("== TelbeVia [MainPage]", session.Do("tap Entrar"));
         }
 
+        [Fact]
+        public void CancellingTheCodePromptGivesRegistarBack()
+        {
+            using var session = new Session();
+            FillEmailRegistration(session);
+            session.Do("tap REGISTAR", "cancel");
+            Assert.Contains("PROMPT TelbeVia: Por favor insira o código", session.Do("tap REGISTAR"));
+            Assert.Contains("Olá Joao!", session.Do("answer " + Session.CodeFor("931112223")));
+        }
+
         [Theory]
         [InlineData("segredo2", "segredo2", "931112223", "• Password deve ter no mínimo 6 caracteres")]
         [InlineData("Segredo", "Segredo", "931112223", "• Password deve ter no mínimo 6 caracteres")]
