@@ -72,11 +72,13 @@ namespace TelbeLor.Services
                     if (response.IsSuccessStatusCode)
                     {
                         resultToken = JsonConvert.DeserializeObject<Token_DTO>(await response.Content.ReadAsStringAsync());
-                        // These three Settings writes happen before Success is set. Later calls
-                        // such as GetUserProfile depend on TokenValue already being stored here.
+                        // These Settings writes happen before Success is set. Later calls such as
+                        // GetUserProfile depend on TokenValue already being stored here, and
+                        // GetUserPoints reads the new customer's points, not the cached ones.
                         Settings.Ccard = resultToken.customercard;
                         Settings.TokenValue = resultToken.token;
                         Settings.CName = resultToken.cname;
+                        Settings.BalanceUpdatedAt = DateTime.MinValue;
                         msg.Success = true;
 
                     }
@@ -248,6 +250,7 @@ namespace TelbeLor.Services
                         Settings.Ccard = resultToken.customercard;
                         Settings.TokenValue = resultToken.token;
                         Settings.CName = resultToken.cname;
+                        Settings.BalanceUpdatedAt = DateTime.MinValue;
                         msg.Success = true;
 
                     }

@@ -53,6 +53,16 @@ namespace TelbeLor.Tests
         }
 
         [Fact]
+        public void ANewLoginReadsThePointsAgain()
+        {
+            using var session = new Session();
+            session.LogIn();
+            SetPoints(session, 0);
+            session.Do("menu", "tap SAIR", "type Email = ana@example.pt", "type Password = Segredo1");
+            Assert.Contains("Ainda não tens pontos", session.Do("tap Entrar"));
+        }
+
+        [Fact]
         public void MenuOpensEachPage()
         {
             using var session = new Session();
