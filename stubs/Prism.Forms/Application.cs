@@ -7,6 +7,7 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services;
 using Unity;
+using Unity.Injection;
 using Unity.Lifetime;
 using Xamarin.Forms;
 
@@ -69,6 +70,9 @@ namespace Prism.Ioc
         public void RegisterForNavigation<TView>(string name = null) where TView : Page
         {
             PageNavigationService.Pages[name ?? typeof(TView).Name] = typeof(TView);
+            // Pages are made by their parameterless constructors: a NavigationPage takes its root
+            // from the path, not a new Page from the container.
+            Instance.RegisterType<TView>(new InjectionConstructor());
         }
 
         public void RegisterForNavigation<TView, TViewModel>(string name = null) where TView : Page
