@@ -58,8 +58,8 @@ namespace TelbeLor.Tests
             using var session = new Session();
             session.LogIn();
             SetPoints(session, 0);
-            session.Do("menu", "tap SAIR", "type Email = ana@example.pt", "type Password = Segredo1");
-            Assert.Contains("Ainda não tens pontos", session.Do("tap Entrar"));
+            session.Do("menu", "tap SAIR");
+            Assert.Contains("Ainda não tens pontos", session.LogIn());
         }
 
         [Fact]
