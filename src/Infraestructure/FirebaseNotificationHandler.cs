@@ -40,10 +40,9 @@ namespace TelbeLor.Infraestructure
 
         private static async void HandleCustomNotification(CustomNotification notification)
         {
-            // This blocks the calling thread for four seconds before the MainPage is replaced.
-            // Because it comes before the first await, it runs synchronously on the caller's
-            // thread.
-            System.Threading.Thread.Sleep(4000);
+            // Waits four seconds before the MainPage is replaced, without blocking the caller's
+            // thread; the rest resumes on the caller's context.
+            await System.Threading.Tasks.Task.Delay(4000);
 
             // Unknown event values, and unknown destination names inside the known events, fall
             // through with no navigation.
@@ -74,9 +73,9 @@ namespace TelbeLor.Infraestructure
                     break;
 
                 case "new_route":
-                    // For "new_route" this adds 2.5 seconds of blocking on top of the initial
-                    // 4-second sleep.
-                    System.Threading.Thread.Sleep(2500);
+                    // For "new_route" this adds 2.5 seconds of waiting on top of the initial
+                    // 4 seconds.
+                    await System.Threading.Tasks.Task.Delay(2500);
 
                     switch (notification.Extra.DestinationPageName)
                     {

@@ -28,12 +28,12 @@ namespace TelbeLor.Pages
         public bool IsOptional { get; }
 
         /// <summary>
-        /// Returning true consumes the back press. The optional flag therefore decides whether back
-        /// is swallowed, not whether the page closes.
+        /// Returning true consumes the back press, so back closes the page only when the update is
+        /// optional.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            return IsOptional;
+            return !IsOptional;
         }
 
         protected async override void OnAppearing()

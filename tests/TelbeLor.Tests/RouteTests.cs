@@ -32,9 +32,13 @@ namespace TelbeLor.Tests
         {
             using var session = new Session();
             session.LogIn();
-            Assert.StartsWith("== Início [HomePage]", session.Do("notify CustomNotification {\"Event\":\"donation\"}"));
+            Assert.StartsWith("== TelbeVia [MainPage]", session.Do("notify CustomNotification {\"Event\":\"donation\"}"));
+            System.Threading.Thread.Sleep(4000);
+            Assert.StartsWith("== Início [HomePage]", session.Do("show"));
             Assert.Contains("Olá Ana", session.Do("menu"));
-            Assert.StartsWith("== Línea 12 - Centro [ActualRoutePage]", session.Do("notify CustomNotification {\"Event\":\"new_route\",\"DestinationPageName\":\"route-map\"}"));
+            session.Do("notify CustomNotification {\"Event\":\"new_route\",\"DestinationPageName\":\"route-map\"}");
+            System.Threading.Thread.Sleep(6500);
+            Assert.StartsWith("== Línea 12 - Centro [ActualRoutePage]", session.Do("show"));
             var before = session.Screen;
             Assert.Equal(before, session.Do("notify CustomNotification {\"Event\":\"stop_now\"}"));
         }
@@ -49,6 +53,21 @@ namespace TelbeLor.Tests
             session.LogIn();
             var route = session.Do("notify StopArrived {\"DestinationPageName\":\"routes-map\"}");
             Assert.Contains("Línea 5\n  ↑\n  Panteón Congregación\n  ←\n  Recoleta\n  Retiro\n09:15\n10:05\n", route);
+        }
+
+        [Fact]
+        public void CurrentRouteWithoutTimesShowsItsStopsAndAMissingRouteAnAlert()
+        {
+            using var session = new Session();
+            var data = JsonNode.Parse(File.ReadAllText(session.DataFile));
+            data["routes"][0] = JsonNode.Parse("{\"id\":1,\"TypeStr\":\"Línea 5\",\"Stop\":[{\"Name\":\"Recoleta\"},{\"Name\":\"Retiro\"},{\"Name\":\"Panteón Congregación\"}]}");
+            File.WriteAllText(session.DataFile, data.ToJsonString());
+            session.LogIn();
+            var route = session.Do("notify StopArrived {\"DestinationPageName\":\"routes-map\"}");
+            Assert.EndsWith("Línea 5\n  ←\n  Recoleta\n  Retiro\n  ↑\n  Panteón Congregación\n", route);
+            data["routes"][0]["id"] = 2;
+            File.WriteAllText(session.DataFile, data.ToJsonString());
+            Assert.Contains("ALERT TelbeVia: Não foi possível conectar ao servidor, por favor tente mais tarde. [Ok]", session.Do("back", "notify StopArrived {\"DestinationPageName\":\"routes-map\"}"));
         }
 
         [Fact]
@@ -70,6 +89,7 @@ namespace TelbeLor.Tests
             session.LogIn();
             var update = session.Do("open UpdatePage");
             Assert.Contains("(Atualizar)\n(Continuar)", update);
+            Assert.StartsWith("== Atualização [UpdatePage]", session.Do("back"));
             Assert.Contains("OPENED " + ConstValues.STORE_URL, session.Do("tap Atualizar"));
             Assert.StartsWith("== TelbeVia [MainPage]", session.Do("tap Continuar"));
             Assert.True(CrossSettings.Current.GetValueOrDefault(ConstValues.USER_UPDATED_APP, false));

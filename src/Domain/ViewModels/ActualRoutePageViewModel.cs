@@ -35,18 +35,21 @@ namespace TelbeLor.Domain.ViewModels
 
             });
 
-            // ContinueWith runs even if the fetch faulted, and then t.Result throws. It also runs
-            // without the UI context, and the returned Task.CompletedTask is only wrapped.
+            // ContinueWith runs even if the fetch failed; that case shows an alert. It runs on the
+            // UI context of the caller, and the returned task is only wrapped.
             RoutesImplementation.GetRouteById(RouteID).ContinueWith(t =>
             {
+                if (t.Status != TaskStatus.RanToCompletion)
+                    return Application.Current.MainPage.DisplayAlert("TelbeVia", "Não foi possível conectar ao servidor, por favor tente mais tarde.", "Ok");
+
                 Title = t.Result.TypeStr;
 
                 ItemsCollection = t.Result.Stop.ToObservableCollection();
 
                 var limit = ItemsCollection.Count();
                 var counter = 0;
-                // The limit is taken before any insert, so items pushed past the end by inserts
-                // are not scanned.
+                // The limit is taken before any insert and grows with each insert, so every stop
+                // is scanned.
                 for(int i=0; i<limit;i++)
                 {
                     if(ItemsCollection[i].Name == "Recoleta")
@@ -57,6 +60,7 @@ namespace TelbeLor.Domain.ViewModels
                         t.Result.Stop = ItemsCollection.ToList();
                         counter++;
                         i++;
+                        limit++;
                     }
                     if (ItemsCollection[i].Name == "Panteón Congregación")
                     {
@@ -64,6 +68,7 @@ namespace TelbeLor.Domain.ViewModels
                         t.Result.Stop = ItemsCollection.ToList();
                         counter++;
                         i++;
+                        limit++;
                     }
 
                         // The loop stops once both markers are added. If either name is missing or
@@ -72,18 +77,21 @@ namespace TelbeLor.Domain.ViewModels
                             break;
                 }
 
-                // Value throws if the departure or duration time is null. Point2 is departure plus
-                // duration, for example 14:00 + 01:30 = 15:30.
-                Point1 = new LargeTimePlanOption(t.Result.My_Departure_Time.Value);
-                Point2 = new LargeTimePlanOption(t.Result.My_Departure_Time.Value.Add(t.Result.Duration_Time.Value));
+                // A time that is null is left unset. Point2 is departure plus duration, for example
+                // 14:00 + 01:30 = 15:30.
+                if (t.Result.My_Departure_Time.HasValue)
+                    Point1 = new LargeTimePlanOption(t.Result.My_Departure_Time.Value);
+                if (t.Result.My_Departure_Time.HasValue && t.Result.Duration_Time.HasValue)
+                    Point2 = new LargeTimePlanOption(t.Result.My_Departure_Time.Value.Add(t.Result.Duration_Time.Value));
 
                 return Task.CompletedTask;
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
+        private ObservableCollection<StopsResponse> _itemsCollection;
         private LargeTimePlanOption _point1;
         private LargeTimePlanOption _point2;
-        public ObservableCollection<StopsResponse> ItemsCollection { get; set; }
+        public ObservableCollection<StopsResponse> ItemsCollection { get => _itemsCollection; set => SetProperty(ref _itemsCollection, value); }
         public LargeTimePlanOption Point1 { get => _point1; set => SetProperty(ref _point1, value); }
         public LargeTimePlanOption Point2 { get => _point2; set => SetProperty(ref _point2, value); }
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using Prism.Navigation;
 using Prism.Unity;
 using TelbeLor.Domain.ViewModels;
@@ -27,6 +26,7 @@ namespace TelbeLor.Infraestructure.AppPOS
                 name.SetBinding(Label.TextProperty, "Name");
                 return new StackLayout { Orientation = StackOrientation.Horizontal, Children = { marker, name } };
             }));
+            stops.SetBinding(BindableLayout.ItemsSourceProperty, "ItemsCollection");
 
             var title = new Label();
             title.SetBinding(Label.TextProperty, "Title");
@@ -36,18 +36,7 @@ namespace TelbeLor.Infraestructure.AppPOS
             arrival.SetBinding(Label.TextProperty, "Point2.Text");
             Content = new StackLayout { Children = { title, stops, departure, arrival } };
 
-            var viewModel = new ActualRoutePageViewModel(navigationService, Settings.CurrentRouteId);
-            // The route arrives off the main thread and its stops are still being marked until
-            // Point2 is set; the list is shown from the main thread once they are all there.
-            void ShowStops() => Device.BeginInvokeOnMainThread(() => BindableLayout.SetItemsSource(stops, viewModel.ItemsCollection.ToList()));
-            viewModel.PropertyChanged += (sender, e) =>
-            {
-                if (e.PropertyName == nameof(ActualRoutePageViewModel.Point2))
-                    ShowStops();
-            };
-            if (viewModel.Point2 != null)
-                ShowStops();
-            BindingContext = viewModel;
+            BindingContext = new ActualRoutePageViewModel(navigationService, Settings.CurrentRouteId);
         }
     }
 }
