@@ -762,7 +762,7 @@ namespace TelbeLor.Services
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
                     HttpResponseMessage response = await client.GetAsync(Settings.UrlApi + "UserApp/validatetoken");
-                    if (response.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode && response.StatusCode != System.Net.HttpStatusCode.NoContent)
                     {
                         // The card number and name are refreshed from the response. The token
                         // itself is not replaced, so TokenValue stays as it was.

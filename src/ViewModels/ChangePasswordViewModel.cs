@@ -51,6 +51,7 @@ namespace TelbeLor.ViewModels
             set
             {
                 SetProperty(ref _canChangeInPasswords, value);
+                RaisePropertyChanged("CanChangePassword");
             }
         }
         private bool _isNewPasswordNotValid;
@@ -115,10 +116,10 @@ namespace TelbeLor.ViewModels
         {
             get
             {
-                // Reading this getter recomputes the flag from the three validity flags and raises
-                // a change through the setter, so any value assigned directly is replaced on the
-                // next read.
-                CanChangePassword = IsCurrentPasswordValid && IsNewPasswordValid && IsNewPasswordConfirmValid;
+                // Reading this getter recomputes the flag from the three validity flags and from
+                // CanChangeInPasswords, which is false while a request is in flight, so any value
+                // assigned directly is replaced on the next read.
+                CanChangePassword = IsCurrentPasswordValid && IsNewPasswordValid && IsNewPasswordConfirmValid && CanChangeInPasswords;
                 return _canChangePassword;
             }
             set { SetProperty(ref _canChangePassword, value); }

@@ -263,9 +263,9 @@ namespace TelbeLor.ViewModels
                 await _pageDialogService.DisplayAlertAsync("TelbeVia", "Número de Telemóvel inválido", "Ok");
                 return;
             }
-            // Only the typed text is trimmed. It must equal PhoneNumber as loaded, by exact string
-            // comparison.
-            if (DeactivationDialog.Text.Trim() != this.PhoneNumber)
+            // Only the typed text is trimmed. It must equal the number loaded with the profile, by
+            // exact string comparison.
+            if (DeactivationDialog.Text.Trim() != this.PreviousPhoneNumber)
             {
                 await _pageDialogService.DisplayAlertAsync("TelbeVia", "Número de Telemóvel inserido é diferente do Número de Telemóvel da conta", "Ok");
                 return;

@@ -71,7 +71,13 @@ namespace TelbeLor.Tests
             session.Do("type Confirmar Nova Palavra-Passe = Outra123");
             Assert.Contains("A palavra-passe atual está errada.", session.Do("tap Guardar Nova Palavra-Passe"));
             session.Do("type Palavra-Passe Atual = Segredo1");
-            Assert.StartsWith("== LOGIN [LoginPage]", session.Do("tap Guardar Nova Palavra-Passe"));
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            TelbeLor.Helpers.Settings.UrlApi = "http://" + silent.LocalEndpoint + "/api/";
+            Assert.Contains("(Guardar Nova Palavra-Passe) disabled", session.Do("tap Guardar Nova Palavra-Passe"));
+            silent.Stop();
+            TelbeLor.Helpers.Settings.UrlApi = session.Api;
+            Assert.StartsWith("== LOGIN [LoginPage]", session.Do("show", "tap Guardar Nova Palavra-Passe"));
             Assert.StartsWith("== TelbeVia [MainPage]", LogInAgain(session, "Outra123"));
         }
 
