@@ -45,9 +45,9 @@ namespace TelbeLor.ViewModels
 
         private async void Navigate(string Url)
         {
-            if (await Launcher.CanOpenAsync(new Uri(Url)))
+            if (Uri.TryCreate(Url, UriKind.Absolute, out var uri) && await Launcher.CanOpenAsync(uri))
             {
-                await Launcher.OpenAsync(new Uri(Url));
+                await Launcher.OpenAsync(uri);
             }
             else
             {

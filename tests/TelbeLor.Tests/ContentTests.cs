@@ -106,10 +106,12 @@ namespace TelbeLor.Tests
         public void PromotionsShowPricesAndDiscountAndOpenTheirLink()
         {
             using var session = new Session();
+            EditData(session, d => d["promotions"][2]["UrlLink"] = "");
             session.LogIn();
             var promotions = session.Do("open PromoPage");
             Assert.Matches(@"  50%\n  Camisola de lã\n  39[.,]90€\n  19[.,]95€", promotions);
             Assert.Contains("OPENED https://telbeviastore.com/promocoes/calcas", session.Do("tap Calças de ganga"));
+            Assert.Contains("ALERT TelbeVia: Não é possível abrir a promoção [Ok]", session.Do("tap Cachecol"));
         }
 
         [Fact]
