@@ -66,8 +66,9 @@ namespace TelbeLor.ViewModels
             _eventAggregator.GetEvent<GetPointsEvent>().Subscribe(GetNewPoints);
 
             // Blocks until the stored account is read, so Logout knows whether a social account
-            // exists.
-            LoadDataFromSecureStorage().Wait();
+            // exists. The read runs on the thread pool, as its continuations would wait for the
+            // blocked UI thread.
+            Task.Run(() => LoadDataFromSecureStorage()).Wait();
         }
 
         private async void NovidadesWebpage()

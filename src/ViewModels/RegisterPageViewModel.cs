@@ -301,8 +301,9 @@ namespace TelbeLor.ViewModels
             IsNewCustomer = true;
             _apiService = apiService;
             // Blocks until the secure-storage read finishes, so _account is set before
-            // OnNavigatedTo and Register read its properties.
-            LoadDataFromSecureStorage().Wait();
+            // OnNavigatedTo and Register read its properties. The read runs on the thread pool,
+            // as its continuations would wait for the blocked UI thread.
+            Task.Run(() => LoadDataFromSecureStorage()).Wait();
             SelectedGender = new Gender();
             Genders = new ObservableCollection<Gender>();
             Genders.Add(new Gender() { Name="Nenhum"});

@@ -59,8 +59,9 @@ namespace TelbeLor.ViewModels
             ContinueCommand = new DelegateCommand(Continue);
 
             // Blocks the constructor until the stored account has been read, so _account is set
-            // before any binding or command runs.
-            LoadDataFromSecureStorage().Wait();
+            // before any binding or command runs. The read runs on the thread pool, as its
+            // continuations would wait for the blocked UI thread.
+            System.Threading.Tasks.Task.Run(() => LoadDataFromSecureStorage()).Wait();
             LoadTerms();
         }
 
