@@ -12,7 +12,7 @@ namespace TelbeLor.Tests
     public class ContentTests
     {
         /// <summary>Changes the API stand-in's data file, as its owner would.</summary>
-        static void EditData(Session session, Action<JsonNode> edit)
+        internal static void EditData(Session session, Action<JsonNode> edit)
         {
             var data = JsonNode.Parse(File.ReadAllText(session.DataFile));
             edit(data);

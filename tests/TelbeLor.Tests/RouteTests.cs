@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Plugin.Settings;
@@ -47,9 +46,7 @@ namespace TelbeLor.Tests
         public void CurrentRouteMarksItsStopsAndShowsDepartureAndArrival()
         {
             using var session = new Session();
-            var data = JsonNode.Parse(File.ReadAllText(session.DataFile));
-            data["routes"][0] = JsonNode.Parse("{\"id\":1,\"TypeStr\":\"Línea 5\",\"Stop\":[{\"Name\":\"Panteón Congregación\"},{\"Name\":\"Recoleta\"},{\"Name\":\"Retiro\"}],\"My_Departure_Time\":\"09:15:00\",\"Duration_Time\":\"00:50:00\"}");
-            File.WriteAllText(session.DataFile, data.ToJsonString());
+            ContentTests.EditData(session, d => d["routes"][0] = JsonNode.Parse("{\"id\":1,\"TypeStr\":\"Línea 5\",\"Stop\":[{\"Name\":\"Panteón Congregación\"},{\"Name\":\"Recoleta\"},{\"Name\":\"Retiro\"}],\"My_Departure_Time\":\"09:15:00\",\"Duration_Time\":\"00:50:00\"}"));
             session.LogIn();
             var route = session.Do("notify StopArrived {\"DestinationPageName\":\"routes-map\"}");
             Assert.Contains("Línea 5\n  ↑\n  Panteón Congregación\n  ←\n  Recoleta\n  Retiro\n09:15\n10:05\n", route);
@@ -59,14 +56,11 @@ namespace TelbeLor.Tests
         public void CurrentRouteWithoutTimesShowsItsStopsAndAMissingRouteAnAlert()
         {
             using var session = new Session();
-            var data = JsonNode.Parse(File.ReadAllText(session.DataFile));
-            data["routes"][0] = JsonNode.Parse("{\"id\":1,\"TypeStr\":\"Línea 5\",\"Stop\":[{\"Name\":\"Recoleta\"},{\"Name\":\"Retiro\"},{\"Name\":\"Panteón Congregación\"}]}");
-            File.WriteAllText(session.DataFile, data.ToJsonString());
+            ContentTests.EditData(session, d => d["routes"][0] = JsonNode.Parse("{\"id\":1,\"TypeStr\":\"Línea 5\",\"Stop\":[{\"Name\":\"Recoleta\"},{\"Name\":\"Retiro\"},{\"Name\":\"Panteón Congregación\"}]}"));
             session.LogIn();
             var route = session.Do("notify StopArrived {\"DestinationPageName\":\"routes-map\"}");
             Assert.EndsWith("Línea 5\n  ←\n  Recoleta\n  Retiro\n  ↑\n  Panteón Congregación\n", route);
-            data["routes"][0]["id"] = 2;
-            File.WriteAllText(session.DataFile, data.ToJsonString());
+            ContentTests.EditData(session, d => d["routes"][0]["id"] = 2);
             Assert.Contains("ALERT TelbeVia: Não foi possível conectar ao servidor, por favor tente mais tarde. [Ok]", session.Do("back", "notify StopArrived {\"DestinationPageName\":\"routes-map\"}"));
         }
 
