@@ -19,7 +19,7 @@ namespace TelbeLor.Interfaces
 
         Task<MessagingHelper<String>> CreateUser(String name, String email, String phonenumber, String password,String gender, String TokenGuid, String Code);
 
-        Task<MessagingHelper<Boolean>> Login(string accesstoken, SocialLoginType sociaLoginType = SocialLoginType.NONE, String email = "");
+        Task<MessagingHelper<Boolean>> Login(string accesstoken, SocialLoginType socialLoginType = SocialLoginType.NONE, String email = "");
 
         Task<MessagingHelper<Boolean>> IsUserRegistered(String email);
 

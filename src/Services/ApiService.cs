@@ -202,10 +202,10 @@ namespace TelbeLor.Services
         }
 
         /// <summary>
-        /// Social sign-in. The sociaLoginType value picks the endpoint (Facebook, Google or Apple).
+        /// Social sign-in. The socialLoginType value picks the endpoint (Facebook, Google or Apple).
         /// On success it stores the same three Settings values as the email login.
         /// </summary>
-        public async Task<MessagingHelper<Boolean>> Login(string accesstoken, SocialLoginType sociaLoginType = SocialLoginType.NONE, String email = "")
+        public async Task<MessagingHelper<Boolean>> Login(string accesstoken, SocialLoginType socialLoginType = SocialLoginType.NONE, String email = "")
         {
             MessagingHelper<Boolean> msg = new MessagingHelper<Boolean>();
             msg.Success = false;
@@ -224,7 +224,7 @@ namespace TelbeLor.Services
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
                     string apiToken = Settings.UrlApi + "UserApp/";
-                    switch (sociaLoginType)
+                    switch (socialLoginType)
                     {
                         case SocialLoginType.FACEBOOK:
                             apiToken += "facebooklogin";
@@ -599,10 +599,10 @@ namespace TelbeLor.Services
                         {"email", email }
                     };
 
-                    HttpContent conent = new FormUrlEncodedContent(resetPasswordData);
+                    HttpContent content = new FormUrlEncodedContent(resetPasswordData);
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
-                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpassword", conent);
+                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpassword", content);
 
                     if (response.IsSuccessStatusCode)
                     {
@@ -643,8 +643,8 @@ namespace TelbeLor.Services
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
                     var json = JsonConvert.SerializeObject(resetPassword_DTO);
-                    var conent = new StringContent(json, Encoding.UTF8, "application/json");
-                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpasswordcode", conent);
+                    var content = new StringContent(json, Encoding.UTF8, "application/json");
+                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpasswordcode", content);
 
                     if (response.IsSuccessStatusCode)
                     {
@@ -682,8 +682,8 @@ namespace TelbeLor.Services
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
                     var json = JsonConvert.SerializeObject(resetPassword_DTO);
-                    var conent = new StringContent(json, Encoding.UTF8, "application/json");
-                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpasswordchangepassword", conent);
+                    var content = new StringContent(json, Encoding.UTF8, "application/json");
+                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/resetpasswordchangepassword", content);
 
                     if (response.IsSuccessStatusCode)
                     {
@@ -1200,9 +1200,9 @@ namespace TelbeLor.Services
                         {"settingsGroup", settingsGroup }
                     };
 
-                    HttpContent conent = new FormUrlEncodedContent(ApplicationSettingsRequested);
+                    HttpContent content = new FormUrlEncodedContent(ApplicationSettingsRequested);
 
-                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/GetSettings", conent);
+                    HttpResponseMessage response = await client.PostAsync(Settings.UrlApi + "UserApp/GetSettings", content);
 
                     if (response.IsSuccessStatusCode)
                     {

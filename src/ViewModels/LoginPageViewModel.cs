@@ -133,7 +133,7 @@ namespace TelbeLor.ViewModels
         /// position in that list, so the key order must not change. A missing setting is returned
         /// as Success false with a Portuguese message.
         /// </summary>
-        async Task<MessagingHelper<string[]>> GetSocialSettings(string socialPlataform)
+        async Task<MessagingHelper<string[]>> GetSocialSettings(string socialPlatform)
         {
             MessagingHelper<string[]> response = new MessagingHelper<string[]>
             {
@@ -142,7 +142,7 @@ namespace TelbeLor.ViewModels
 
             MessagingHelper<string[]> socialSettings = null;
             string socialLoginName = "";
-            switch (socialPlataform)
+            switch (socialPlatform)
             {
                 // Facebook result: [0] client id, [1] redirect url, [2] scope, [3] authorize url.
                 case "fb":
@@ -352,23 +352,23 @@ namespace TelbeLor.ViewModels
                
                 await SecureStorageAccountStore.SaveAsync(_account = account, Constants.AppName);
 
-                User sociaLaccouny = null;
+                User socialAccount = null;
                 //Obter dados socials
                 switch (_socialLoginType)
                 {
                     case SocialLoginType.FACEBOOK:
-                        sociaLaccouny = await GetFacebookAccountDetails(_account);
+                        socialAccount = await GetFacebookAccountDetails(_account);
                         break;
                     case SocialLoginType.GOOGLE:
-                        sociaLaccouny = await GetGoogleAccountDetails(_account);
+                        socialAccount = await GetGoogleAccountDetails(_account);
                         break;
                 }
 
                 // Apple has no profile lookup; its email comes from the account properties filled
                 // in LoginOrRegisterFromSocial.
-                if (sociaLaccouny != null || _socialLoginType == SocialLoginType.APPLE)
+                if (socialAccount != null || _socialLoginType == SocialLoginType.APPLE)
                 {
-                    string email = _socialLoginType == SocialLoginType.APPLE ? account.Properties["email"] : sociaLaccouny.Email;
+                    string email = _socialLoginType == SocialLoginType.APPLE ? account.Properties["email"] : socialAccount.Email;
                     var getUserByEmail = await _apiService.IsUserRegistered(email);
 
                     // Cleared before any dialog or navigation the caller may start.

@@ -18,7 +18,7 @@ namespace TelbeLor.ViewModels
         private bool _isBusy;
         private IPageDialogService _pageDialogService;
         private INavigationService _navigationService;
-        private string _termsSstring;
+        private string _termsString;
 
         public string DateTerms
         {
@@ -39,8 +39,8 @@ namespace TelbeLor.ViewModels
 
         public string TermsString
         {
-            get => _termsSstring;
-            set => SetProperty(ref _termsSstring, value);
+            get => _termsString;
+            set => SetProperty(ref _termsString, value);
         }
         public bool AcceptTerms
         {
