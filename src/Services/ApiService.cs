@@ -838,8 +838,7 @@ namespace TelbeLor.Services
                     client.MaxResponseContentBufferSize = 256000;
                     client.Timeout = TimeSpan.FromSeconds(timeoutSeconds);
 
-                    var ur = Settings.UrlApi + "ApplicationsTermApi/ApplicationTerms";
-                    HttpResponseMessage response = await client.GetAsync(ur);
+                    HttpResponseMessage response = await client.GetAsync(Settings.UrlApi + "ApplicationsTermApi/ApplicationTerms");
 
                     if (response.IsSuccessStatusCode)
                     {

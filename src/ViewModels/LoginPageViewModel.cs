@@ -119,7 +119,7 @@ namespace TelbeLor.ViewModels
             RegisterUserPasswordCommand = new DelegateCommand(RegisterUP);
             // Read only once here, so a card saved later is not reflected until the view model is
             // created again.
-            HasCustomerCard = !string.IsNullOrEmpty(Settings.Ccard) ? true : false;
+            HasCustomerCard = !string.IsNullOrEmpty(Settings.Ccard);
             ForgotPasswordCommand = new DelegateCommand(async () =>
             {
                 await NavigationService.NavigateAsync("ForgotPasswordRequest");

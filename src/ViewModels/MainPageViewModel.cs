@@ -330,13 +330,9 @@ namespace TelbeLor.ViewModels
 
             await Task.Delay(1);
             // ConfigureAwait(true) resumes on the captured context, so the NewsOC change notice is
-            // raised there.
-            ObservableCollection<ItemListHelper> newsOC = await _apiService.GetNews().ConfigureAwait(true);
-
-
-            // The whole collection is replaced rather than edited, and the setter raises the
-            // change.
-            NewsOC = newsOC;
+            // raised there. The whole collection is replaced rather than edited, and the setter
+            // raises the change.
+            NewsOC = await _apiService.GetNews().ConfigureAwait(true);
 
 
             // The stamp is taken after the data arrives, so the 5-minute window counts from then.

@@ -101,10 +101,7 @@ namespace TelbeLor.ViewModels
             await Task.Delay(1);
             // ConfigureAwait(true) resumes on the captured context, so the DayProductOC change
             // notice is raised there.
-            ObservableCollection<ItemListHelper> newsOC = await _apiService.GetDayProducts().ConfigureAwait(true);
-
-
-            DayProductOC = newsOC;
+            DayProductOC = await _apiService.GetDayProducts().ConfigureAwait(true);
 
 
             // The stamp is taken after the data arrives, so the 5-minute window counts from then.

@@ -104,9 +104,7 @@ namespace TelbeLor.ViewModels
             await Task.Delay(1);
             // ConfigureAwait(true) resumes on the captured context, so the NewsOC change notice
             // and the IsBusy reset run there.
-            ObservableCollection<ItemListHelper> newsOC2 = await _apiService.GetNews().ConfigureAwait(true);
-
-            NewsOC = newsOC2;
+            NewsOC = await _apiService.GetNews().ConfigureAwait(true);
             // The stamp is taken after the data arrives, so the 5-minute window counts from then.
             _lastUpdatedAt = DateTime.Now;
             IsBusy = false;

@@ -300,7 +300,6 @@ namespace TelbeLor.ViewModels
             if (nif.Length == 9)
             {
                 Boolean check = false;
-                check = false;
                 string[] NIFaux = new string[9]; // array with each number of nif
                 string v = "";
                 int i;
@@ -365,7 +364,7 @@ namespace TelbeLor.ViewModels
             var chooseNewNumber = await UserDialogs.Instance.PromptAsync("Escolha o Número de Telemóvel da conta à qual se quer associar.", "Escolha Número Telemóvel", null, null, "Número de Telemóvel", Acr.UserDialogs.InputType.Phone);
             if (!chooseNewNumber.Ok)
                 return;
-            string newNumber = chooseNewNumber.Text.ToString();
+            string newNumber = chooseNewNumber.Text;
             // The comparison uses the number loaded with the profile, not the editable PhoneNumber
             // field.
             if (newNumber == PreviousPhoneNumber)
@@ -388,12 +387,12 @@ namespace TelbeLor.ViewModels
                 return;
             }
 
-            var inputCode = await UserDialogs.Instance.PromptAsync("Por favor insira o código que foi enviado por mensagem para o número " + chooseNewNumber.Text.ToString() + ".", "Confirme Número Telemóvel", null, null, "Código Recebido", Acr.UserDialogs.InputType.Number);
+            var inputCode = await UserDialogs.Instance.PromptAsync("Por favor insira o código que foi enviado por mensagem para o número " + chooseNewNumber.Text + ".", "Confirme Número Telemóvel", null, null, "Código Recebido", Acr.UserDialogs.InputType.Number);
 
             if (!inputCode.Ok)
                 return;
 
-            string codeReceived = inputCode.Text.ToString();
+            string codeReceived = inputCode.Text;
 
             var message = await _apiService.UpdateMobileNum(guid, codeReceived, newNumber);
             if (message.Success)

@@ -89,8 +89,7 @@ namespace TelbeLor.ViewModels
             await Task.Delay(1);
             // Resumes on the captured context, so PromoOC and IsBusy are set where the bindings
             // read them.
-            ObservableCollection<MobilePromotion_DTO> oc = await _apiService.GetPromotions().ConfigureAwait(true);
-            PromoOC = oc;
+            PromoOC = await _apiService.GetPromotions().ConfigureAwait(true);
             _lastUpdatedAt = DateTime.Now;
             IsBusy = false;
         }

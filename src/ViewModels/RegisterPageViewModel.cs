@@ -349,7 +349,7 @@ namespace TelbeLor.ViewModels
             {
                 string rtype = (string)parameters["rtype"];
                 // Any value other than "up" puts the form in social mode.
-                IsSocialRegister = rtype == "up" ? false : true;
+                IsSocialRegister = rtype != "up";
                 if (IsSocialRegister)
                 {
                     MessagingHelper<string[]> msg = null;
@@ -490,20 +490,20 @@ namespace TelbeLor.ViewModels
                         case SocialLoginType.FACEBOOK:
                             // All three social calls take the access token from the account loaded
                             // from secure storage in the constructor.
-                            msg = await _apiService.CreateUserFacebook(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name,guid,result.Text.ToString());
+                            msg = await _apiService.CreateUserFacebook(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name,guid,result.Text);
                             break;
                         case SocialLoginType.GOOGLE:
-                            msg = await _apiService.CreateUserGoogle(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name, guid, result.Text.ToString());
+                            msg = await _apiService.CreateUserGoogle(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name, guid, result.Text);
                             break;
                         case SocialLoginType.APPLE:
-                            msg = await _apiService.CreateUserApple(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name, guid, result.Text.ToString());
+                            msg = await _apiService.CreateUserApple(Name, Email, PhoneNumber, _account.Properties["access_token"], socialid, SelectedGender?.Name, guid, result.Text);
                             break;
                     }
 
                 }
                 else
                 {
-                    msg = await _apiService.CreateUser(Name, Email, PhoneNumber, Password, SelectedGender?.Name, guid, result.Text.ToString());
+                    msg = await _apiService.CreateUser(Name, Email, PhoneNumber, Password, SelectedGender?.Name, guid, result.Text);
                 }
 
                 if (msg.Success)

@@ -88,16 +88,11 @@ namespace TelbeLor.ViewModels
             if (parameters.ContainsKey("Store"))
             {
                 Store = (MobileStore_DTO)parameters["Store"];
-                // TrimStart and TrimEnd with an empty array trim white space, the same as Trim().
                 // Null fields stay null.
-                Store.Address1 = Store.Address1?.TrimStart(new char[0]);
-                Store.Address1 = Store.Address1?.TrimEnd(new char[0]);
-                Store.Address2 = Store.Address2?.TrimStart(new char[0]);
-                Store.Address2 = Store.Address2?.TrimEnd(new char[0]);
-                Store.Locality = Store.Locality?.TrimStart(new char[0]);
-                Store.Locality = Store.Locality?.TrimEnd(new char[0]);
-                Store.Name = Store.Name?.TrimStart(new char[0]);
-                Store.Name = Store.Name?.TrimEnd(new char[0]);
+                Store.Address1 = Store.Address1?.Trim();
+                Store.Address2 = Store.Address2?.Trim();
+                Store.Locality = Store.Locality?.Trim();
+                Store.Name = Store.Name?.Trim();
                 Title = Store.Name;
                 HtmlViewSource = new HtmlWebViewSource()
                 {
@@ -135,10 +130,9 @@ namespace TelbeLor.ViewModels
                     Position = position  // Latitude, Longitude
                 });
 
-                // position already holds doubles, so these conversions return the same values. The
-                // 150 m radius gives a street-level view around the pin.
+                // The 150 m radius gives a street-level view around the pin.
                 MapShop.MoveToRegion(MapSpan.FromCenterAndRadius(
-                new Position(Convert.ToDouble(position.Latitude, CultureInfo.InvariantCulture), Convert.ToDouble(position.Longitude, CultureInfo.InvariantCulture)), Xamarin.Forms.Maps.Distance.FromMeters(150)));
+                position, Xamarin.Forms.Maps.Distance.FromMeters(150)));
             }
         }
 

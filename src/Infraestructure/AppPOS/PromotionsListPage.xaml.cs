@@ -43,7 +43,7 @@ namespace TelbeLor.Infraestructure.AppPOS
             {
                 // Sets a 30-day image cache on the shared FFImageLoading configuration, which
                 // affects every page that loads images afterward.
-                ImageService.Configuration.CacheDuration = TimeSpan.FromDays(Convert.ToDouble(30));
+                ImageService.Configuration.CacheDuration = TimeSpan.FromDays(30);
 
                 // Loads only when the view model has no composition yet.
                 if (((PromotionsListPageViewModel)this.BindingContext).Composition == null)
