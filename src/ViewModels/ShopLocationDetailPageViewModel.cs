@@ -131,8 +131,7 @@ namespace TelbeLor.ViewModels
                 });
 
                 // The 150 m radius gives a street-level view around the pin.
-                MapShop.MoveToRegion(MapSpan.FromCenterAndRadius(
-                position, Xamarin.Forms.Maps.Distance.FromMeters(150)));
+                MapShop.MoveToRegion(MapSpan.FromCenterAndRadius(position, Xamarin.Forms.Maps.Distance.FromMeters(150)));
             }
         }
 
